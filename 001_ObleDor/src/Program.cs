@@ -1,0 +1,23 @@
+using System;
+using System.Windows.Forms;
+
+namespace ObleDor
+{
+	/// <summary>
+	/// Entry point.
+	/// </summary>
+	internal static class Program
+	{
+		/// <summary>
+		/// The main entry point for the application.
+		/// </summary>
+		[STAThread]
+		private static void Main()
+		{
+			// Visual styles must be enabled before any form is created.
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			Application.Run(new MainForm());
+		}
+	}
+}

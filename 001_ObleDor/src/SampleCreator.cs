@@ -1,0 +1,117 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+
+namespace ObleDor
+{
+	/// <summary>
+	/// Creates sample using SampleInfo.
+	/// </summary>
+	internal static class SampleCreator
+	{
+		private static string[] FILES_TO_COPY = {"ValvaLor.swf", "ValvaLor.js", "index.html", "style.css", "register.bat"};
+		private const string CONFIG_FILE = "config.xml";
+		
+		
+		/// <summary>
+		/// Creates sample.
+		/// </summary>
+		public static void CreateSample(SampleInfo Info)
+		{
+			string sExecutablePath = Application.ExecutablePath;
+			string sSampleFolderBeginning,
+			       sSampleFolderEnding,
+			       sSampleFolder,
+			       sMapSourceFolderBeginning,
+			       sMapSourceFolderEnding,
+			       sMapSourceFileNameBeginning,
+			       sMapSourceFileNameEnding,
+			       sFileToConvert;
+			int i;
+			string sConfig;
+			
+			SeparateLastPart(sExecutablePath, new char[] {'\\', '/'}, out sSampleFolderBeginning, out sSampleFolderEnding);
+			
+			sFileToConvert = Info.MapSource;
+			
+			SeparateLastPart(sFileToConvert, new char[] {'\\', '/'}, out sMapSourceFolderBeginning, out sMapSourceFolderEnding);
+			SeparateLastPart(sMapSourceFolderEnding, new char[] {'.'}, out sMapSourceFileNameBeginning, out sMapSourceFileNameEnding);
+			
+			// The sample folder sits beside the map and is named after the map file without its
+			// last extension, e.g. "C:\maps\world.shp" gives "C:\maps\world\".
+			sSampleFolder = sMapSourceFolderBeginning + "\\" + sMapSourceFileNameBeginning + "\\";
+			// Template files are read from a "SampleFiles" folder next to the executable.
+			sSampleFolderBeginning += "\\SampleFiles\\";
+			
+			Directory.CreateDirectory(sSampleFolder);
+			
+			// Any missing template file stops the run with an exception, leaving files already
+			// copied in place; existing copies are overwritten.
+			for (i = 0; i < FILES_TO_COPY.Length; i++)
+			{
+				sMapSourceFileNameEnding = sSampleFolderBeginning + FILES_TO_COPY[i];
+				
+				if (File.Exists(sMapSourceFileNameEnding))
+				{
+					File.Copy(sSampleFolderBeginning + FILES_TO_COPY[i], sSampleFolder + FILES_TO_COPY[i], true);
+				}
+				else
+				{
+					throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+				}
+			}
+			
+			sMapSourceFileNameEnding = sSampleFolderBeginning + CONFIG_FILE;
+			
+			if (File.Exists(sMapSourceFileNameEnding))
+			{
+				sConfig = File.ReadAllText(sMapSourceFileNameEnding);
+			}
+			else
+			{
+				throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+			}
+			
+			// The map path is written relative to the sample folder, which is one level below the
+			// map, e.g. "../world.shp".
+			sConfig = sConfig.Replace("#$SOURCE$#", "../" + sMapSourceFolderEnding);
+			sConfig = sConfig.Replace("#$PROJECTION$#", Info.Projection);
+			sConfig = sConfig.Replace("#$ID_COLUMN$#", Info.IdColumn);
+			sConfig = sConfig.Replace("#$POINTS$#", Info.Points);
+			sConfig = sConfig.Replace("#$TOOLTIP_FORMAT$#", Info.ToolTipFormat);
+			
+			sMapSourceFileNameEnding = sSampleFolderBeginning + CONFIG_FILE;
+			
+			if (File.Exists(sMapSourceFileNameEnding))
+			{
+				File.WriteAllText(sSampleFolder + CONFIG_FILE, sConfig);
+			}
+			else
+			{
+				throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+			}
+		}
+		
+		/// <summary>
+		/// Separates last part from rest of string.
+		/// </summary>
+		private static void SeparateLastPart(string String, char[] Separator, out string Beginning, out string Ending)
+		{
+			// Several separator characters count alike, so both '\' and '/' paths work.
+			string[] sParts = String.Split(Separator);
+			
+			if (sParts.Length == 1)
+			{
+				Ending = String;
+				Beginning = "";
+				return;
+			}
+			
+			Ending = sParts[sParts.Length - 1];
+			// The extra 1 drops the separator itself; e.g. "a\b\c.txt" split on '\' gives "a\b"
+			// and "c.txt". With no separator the whole string is the ending and the beginning is
+			// empty.
+			Beginning = String.Substring(0, String.Length - Ending.Length - 1);
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using System.Collections.ObjectModel;
+
+namespace AnyMap.Geographics
+{
+    /// <summary>
+    /// Collection of GeoShapes
+    /// </summary>
+    public class GeoShapeCollection : Collection<GeoShape>
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace AnyMap.IO.MetaModel
+{
+    /// <summary>
+    /// List of MetaPolygons
+    /// </summary>
+    public sealed class MetaPolygonCollection : Collection<MetaPolygon>
+    {
+
+    }
+}
