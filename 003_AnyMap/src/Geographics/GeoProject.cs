@@ -110,8 +110,9 @@ namespace AnyMap.Geographics
                         }
                     }
                 }
-                // A polygon with ID 0 is never used here, so its group keeps its old label point.
-                if (ID > 0)
+                // Polygon IDs start at 0; -1 means the group has no polygon and keeps its old label
+                // point.
+                if (ID >= 0)
                 {
                     Group.LabelPoint = PolygonTable[ID].LabelPoin;
                 }

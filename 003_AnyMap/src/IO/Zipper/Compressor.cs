@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip.Compression;
 using ICSharpCode.SharpZipLib.Zip.Compression.Streams;
 
@@ -127,8 +127,8 @@ namespace AnyMap.IO.Zipper
             do {
 			
                 i = Input.Read(contents, 0, BUF_SIZE);
-                adler.Update(contents, 0, i);
-                crc.Update(contents, 0, i);
+                adler.Update(new ArraySegment<byte>(contents, 0, i));
+                crc.Update(new ArraySegment<byte>(contents, 0, i));
 
 
                 compressor.Write(contents, 0, i);
