@@ -70,9 +70,10 @@ namespace AnyMap.Utils.MathUtils
                 }
             }
 
-            // Index 0 as farthest means no point exceeded zero distance. It always stands for no
-            // split, since the first point is never farther than itself.
-            if (maxDistance > Tolerance && indexFarthest != 0)
+            // The range's first point as farthest means no split: rounding can give it a tiny
+            // distance from its own base line, and splitting there would recurse on the same range
+            // forever.
+            if (maxDistance > Tolerance && indexFarthest != FirstPoint)
             {
                 //The farthes point is out, just add to output list
                 PointIndexsToKeep.Add(indexFarthest);
