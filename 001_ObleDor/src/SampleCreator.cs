@@ -18,7 +18,9 @@ namespace ObleDor
 		/// </summary>
 		public static void CreateSample(SampleInfo Info)
 		{
-			string sExecutablePath = Application.ExecutablePath;
+			// The executable's name in the application's base folder: the same path when ObleDor runs,
+			// and the folder its SampleFiles are copied to when a test host loads it.
+			string sExecutablePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, Path.GetFileName(Application.ExecutablePath));
 			string sSampleFolderBeginning,
 			       sSampleFolderEnding,
 			       sSampleFolder,
