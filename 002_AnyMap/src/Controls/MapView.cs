@@ -218,7 +218,7 @@ namespace AnyMap.Controls
         private void MapView_LabelSelection_MouseUp(object sender, MouseEventArgs e)
         {
             if (project == null) return;
-            if (ReadyToDrag != PlotProject.SelectionResultState.NoDragNoSelect) return; // если тыкнул для перемещения, зачем еще и выделение (просто сохраняем результат - selection это drag). если был дрэг, то все и так сохранилось
+            if (ReadyToDrag == PlotProject.SelectionResultState.ReadyToDrag) return; // если тыкнул для перемещения, зачем еще и выделение (просто сохраняем результат - selection это drag). если был дрэг, то все и так сохранилось
             // A press cancelled during a move leaves IsPressed false. Rendering here clears any
             // rubber band still on screen.
             if (!IsPressed)

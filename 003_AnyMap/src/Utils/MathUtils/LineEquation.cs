@@ -264,9 +264,8 @@ namespace AnyMap.Utils.MathUtils
         {
             if (Line1.IsVertical && Line2.IsVertical)
             {
-                // With the default tolerance of 0, the strict less-than makes this false even when
-                // B values are equal.
-                if (Math.Abs(Line1.B - Line2.B) < Tolerance)//B's
+                // Less-or-equal, so the default tolerance of 0 matches equal B values.
+                if (Math.Abs(Line1.B - Line2.B) <= Tolerance)//B's
                 {
                     return true;
                 }
@@ -277,7 +276,7 @@ namespace AnyMap.Utils.MathUtils
                 // Slopes with opposite signs are also treated as equal here.
                 if (Line1.K == Line2.K || Line1.K == -Line2.K)
                 {
-                    if (Math.Abs(Line1.B - Line2.B) < Tolerance)//B's
+                    if (Math.Abs(Line1.B - Line2.B) <= Tolerance)//B's
                     {
                         return true;
                     }
@@ -305,11 +304,11 @@ namespace AnyMap.Utils.MathUtils
             // Both lines vertical but far apart falls through to the slope check below, where
             // vertical K=1 can still match.
             if (this.IsVertical && Line.IsVertical)
-                if (Math.Abs(this.B - Line.B) < Tolerance)
+                if (Math.Abs(this.B - Line.B) <= Tolerance)
                     return true;
             if (!(this.IsVertical && Line.IsVertical))
                 if(this.K==Line.K|| this.K==-Line.K)
-                    if (Math.Abs(this.B - Line.B) < Tolerance)
+                    if (Math.Abs(this.B - Line.B) <= Tolerance)
                         return true;
             return false;
         }
@@ -330,12 +329,10 @@ namespace AnyMap.Utils.MathUtils
         /// <returns></returns>
         public bool ContainsPoint(GeoPoint Point, double Tolerance)
         {
-            // A vertical line that misses the X test still gets checked as if K and B were slope
-            // and intercept.
+            // For a vertical line B holds its X, and the X test alone answers.
             if (IsVertical)
-                if (Math.Abs(Point.LongitudeX - B)<Tolerance)
-                    return true;
-            if (Math.Abs(K * Point.LongitudeX + B - Point.LatitudeY) < Tolerance)
+                return Math.Abs(Point.LongitudeX - B) <= Tolerance;
+            if (Math.Abs(K * Point.LongitudeX + B - Point.LatitudeY) <= Tolerance)
                 return true;
             return false;
         }
