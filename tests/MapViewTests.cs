@@ -36,13 +36,39 @@ namespace AnyMap.Tests
                 return new Point((int)((Point.LongitudeX - Origin.LongitudeX) / Unit.Width), (int)((Point.LatitudeY - Origin.LatitudeY) / Unit.Height));
             }
 
+            /// <summary>
+            /// The view as its Paint event draws it.
+            /// </summary>
+            public Bitmap Picture()
+            {
+                Bitmap Picture = new Bitmap(Width, Height);
+                DrawToBitmap(Picture, ClientRectangle);
+                return Picture;
+            }
+
             public bool IsSelectedFill(GeoPoint Point)
             {
-                using (Bitmap Picture = new Bitmap(Width, Height))
+                using (Bitmap Drawn = Picture())
                 {
-                    DrawToBitmap(Picture, ClientRectangle);
                     Point Pixel = ToPixel(Point);
-                    return Picture.GetPixel(Pixel.X, Pixel.Y).ToArgb() == Color.Magenta.ToArgb();
+                    return Drawn.GetPixel(Pixel.X, Pixel.Y).ToArgb() == Color.Magenta.ToArgb();
+                }
+            }
+
+            public bool Shows(Color Color)
+            {
+                using (Bitmap Drawn = Picture())
+                {
+                    return Enumerable.Range(0, Drawn.Width * Drawn.Height).Any(i => Drawn.GetPixel(i % Drawn.Width, i / Drawn.Width).ToArgb() == Color.ToArgb());
+                }
+            }
+
+            public bool DrawsAs(TestMapView Other)
+            {
+                using (Bitmap Drawn = Picture())
+                using (Bitmap OtherDrawn = Other.Picture())
+                {
+                    return Drawn.Size == OtherDrawn.Size && Enumerable.Range(0, Drawn.Width * Drawn.Height).All(i => Drawn.GetPixel(i % Drawn.Width, i / Drawn.Width) == OtherDrawn.GetPixel(i % Drawn.Width, i / Drawn.Width));
                 }
             }
         }
@@ -61,6 +87,20 @@ namespace AnyMap.Tests
                 Host.Show();
                 View.Project = Project;
                 View.DrawMap();
+
+                // A resized view draws as one made at that size, its grid included.
+                Host.ClientSize = new Size(300, 200);
+                using (Form FreshHost = new Form())
+                {
+                    TestMapView Fresh = new TestMapView();
+                    Fresh.Dock = DockStyle.Fill;
+                    FreshHost.ClientSize = Host.ClientSize;
+                    FreshHost.Controls.Add(Fresh);
+                    FreshHost.Show();
+                    Fresh.Project = Project;
+                    Fresh.DrawMap();
+                    Assert.True(View.DrawsAs(Fresh));
+                }
 
                 Point Pixel = new Point(100, 100);
                 GeoPoint Before = View.ToGeo(Pixel);
@@ -93,6 +133,18 @@ namespace AnyMap.Tests
                 View.Drag(LabelPixel + new Size(20, 20));
                 View.Release(LabelPixel + new Size(20, 20));
                 Assert.True(View.IsSelectedFill(InNorth));
+
+                // The selected cross is painted in its own colour, and after a zoom it is hit where
+                // it is drawn now.
+                Assert.True(View.Shows(Color.Green));
+                View.Wheel(new Point(290, 10), -240);
+                Label = North.LabelPoint;
+                LabelPixel = View.ToPixel(Label);
+                Step = View.ToGeo(new Point(10, 5)) - View.ToGeo(new Point(0, 0));
+                View.Press(LabelPixel);
+                View.Drag(LabelPixel + new Size(10, 5));
+                View.Release(LabelPixel + new Size(10, 5));
+                Assert.Equal(Label.LongitudeX + Step.Width, North.LabelPoint.LongitudeX, 9);
             }
         }
     }

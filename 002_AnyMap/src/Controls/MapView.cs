@@ -209,8 +209,8 @@ namespace AnyMap.Controls
                     // direction. A press at (50,40) and a pointer at (20,60) give the rectangle
                     // (20,40,30,20).
                     Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
-                    Graphics RectRed = this.CreateGraphics();
-                    RectRed.DrawRectangle(RectSelectionPen, BlueRect);
+                    using (Graphics RectRed = this.CreateGraphics())
+                        RectRed.DrawRectangle(RectSelectionPen, BlueRect);
                     break;
             }            
         }
@@ -311,8 +311,8 @@ namespace AnyMap.Controls
             project.Render();
             Point MouseMovedAt = e.Location;
             Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
-            Graphics RectRed = this.CreateGraphics();
-            RectRed.DrawRectangle(RectSelectionPen, BlueRect);
+            using (Graphics RectRed = this.CreateGraphics())
+                RectRed.DrawRectangle(RectSelectionPen, BlueRect);
         }
 
         private void MapView_RectSelect_MouseUp(object sender, MouseEventArgs e)

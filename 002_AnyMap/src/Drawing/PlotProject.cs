@@ -94,6 +94,8 @@ namespace AnyMap.Drawing {
 			ClientRectangle = value;
 			NormalizedClientGeoBounds = NormalizeGeoBounds(ClientGeoBounds);
 			RefreshNavigationTransformation();
+			if (project != null)
+				CountGridIncrement();
 		}		
 
 		public void FitView() {
@@ -314,14 +316,18 @@ namespace AnyMap.Drawing {
 		}
 
 		/// <summary>
-		/// The buffer must be rendered first so the selection overlay drawn on the front surface is
-		/// not overwritten.
+		/// The buffer must be rendered first so the selection overlay drawn on the target surface is
+		/// not overwritten. The overlay goes to TargetGraphics for this call only.
 		/// </summary>
 		public void Render(Graphics TargetGraphics) {
 			if (MainBuffer != null)
 				MainBuffer.Render(TargetGraphics);
-			if (FrontendGraphics != null)
+			if (FrontendGraphics != null) {
+				Graphics StoredGraphics = FrontendGraphics;
+				FrontendGraphics = TargetGraphics;
 				ProcessSelectedLabelCrossesDrawing();
+				FrontendGraphics = StoredGraphics;
+			}
 		}
 
 		public void Render() {
@@ -335,6 +341,7 @@ namespace AnyMap.Drawing {
 		public void Dispose() {
 			if (MainBuffer != null)
 				MainBuffer.Dispose();
+			CurrentContext.Dispose();
 			PolygonsCache.Clear();
 			PolygonsFillingBrushes.Clear();
 			PaintedCrosses.Clear();
@@ -585,6 +592,8 @@ namespace AnyMap.Drawing {
 						CrossRect.Y -= CrossRect.Height / 2;						
 						DrawSelectedLabel(labelInfo.Group, CrossRect);
 					}
+					// Stored back, so hit tests find the item where it is drawn now.
+					labelInfo.Rect = CrossRect;
 				}
 			}
 		}
@@ -606,7 +615,7 @@ namespace AnyMap.Drawing {
 			FrontendGraphics.DrawString(GroupName, LabelFont, LabelBrush, NewPoint);
 
 			NewPoint -= new SizeF(2, 2);
-			SizeF SelectionRectSize = LabelRect.Size + new SizeF(4, 2);
+			SizeF SelectionRectSize = LabelRect.Size + new SizeF(4, 4);
 			FrontendGraphics.DrawRectangle(LabelSelectionPen, NewPoint.X, NewPoint.Y, SelectionRectSize.Width, SelectionRectSize.Height);
 
 			NewPoint -= new SizeF(1, 1);
