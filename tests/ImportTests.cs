@@ -10,6 +10,7 @@ using AnyMap.IO.Import;
 using AnyMap.IO.MetaModel;
 using AnyMap.IO.MetaProjectAdapter;
 using AnyMap.Utils.Geometry;
+using AnyMap.Utils.MathUtils;
 using Xunit;
 
 namespace AnyMap.Tests
@@ -53,7 +54,7 @@ namespace AnyMap.Tests
         }
 
         [Fact]
-        public void ReportsLoadingErrorForNotShapefile()
+        public void ReportsLoadingErrorsButNotAStop()
         {
             string Path = System.IO.Path.Combine(TestMaps.NewFolder(), "text.shp");
             File.WriteAllText(Path, "This is not a shapefile, but it is long enough to hold a shapefile header of one hundred bytes.");
@@ -67,6 +68,28 @@ namespace AnyMap.Tests
 
             Assert.True(Failed.WaitOne(30000));
             Assert.Contains("is not an ESRI shapefile", Error);
+            Assert.False(Workbench.IsLoaded);
+
+            // A part with no points parses, but cannot be converted.
+            Path = System.IO.Path.Combine(TestMaps.NewFolder(), "empty.shp");
+            TestMaps.WriteShapefile(Path, 5, new[] { new[] { TestMaps.Square(0, 0, 1, 1), new double[0] } }, new[] { "NAME" }, new[] { new[] { "Empty" } });
+            Error = null;
+            Failed.Reset();
+            new ProjectImporter().ImportFromSHP(Path, "empty", Workbench, Dispatcher);
+            Assert.True(Failed.WaitOne(30000));
+            Assert.NotNull(Error);
+            Assert.False(Workbench.IsLoaded);
+
+            // StopParsing while the shapefile is read ends the import without an error.
+            Error = null;
+            ProjectImporter Stopped = new ProjectImporter();
+            Thread Worker = null;
+            ManualResetEvent Started = new ManualResetEvent(false);
+            Dispatcher.ProjectProgressStart += (Sender, e) => { Worker = Thread.CurrentThread; Started.Set(); Stopped.StopParsing(); };
+            Stopped.ImportFromSHP(TestMaps.WriteSampleMap(), "map", Workbench, Dispatcher);
+            Assert.True(Started.WaitOne(30000));
+            Assert.True(Worker.Join(30000));
+            Assert.Null(Error);
             Assert.False(Workbench.IsLoaded);
         }
 
@@ -131,6 +154,12 @@ namespace AnyMap.Tests
                 PolygonUtils.GetPointCollection(PolygonB, Project.FrontTable));
             Assert.Equal(4, PolygonA.CurrentPointNum);
             Assert.Equal(5, PolygonA.OriginalPointNum);
+
+            // A run of one repeated point keeps its two ends.
+            GeoPointCollection Same = new GeoPointCollection();
+            for (int i = 0; i < 3; i++)
+                Same.Add(new GeoPoint(1, 1));
+            Assert.Equal(2, DouglasPeuckerReduction.ProcessPoints(Same, 0).Count);
         }
 
         [Fact]

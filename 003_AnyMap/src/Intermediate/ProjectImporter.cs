@@ -62,7 +62,7 @@ namespace AnyMap.Intermediate
                 {
                     ShpImporter.StartParsing(EventDispatcher);
                 }
-                catch (Exception Ex)
+                catch (Exception Ex) when (!(Ex is ThreadAbortException))
                 {
                     // Parse failures are reported as a loading error and Workbench.Project is left
                     // unchanged.
@@ -84,6 +84,11 @@ namespace AnyMap.Intermediate
 
             }
             catch (ThreadAbortException) { }
+            catch (Exception Ex)
+            {
+                // A shapefile that parses but cannot be converted is a loading error too.
+                EventDispatcher.RaiseProjectLoadingError(Ex.Message);
+            }
 
         }
 

@@ -35,6 +35,7 @@ namespace AnyMap.IO.MetaProjectAdapter
         {
             SetEventDispatcher(EventDispatcher);
 
+            Fronts = new Dictionary<FrontSourceId, GeoFront>();
             this.Project = Project;
             Dictionary<int, MetaShape>.ValueCollection Shapes = MProject.Shapes.Values;
 
@@ -48,18 +49,23 @@ namespace AnyMap.IO.MetaProjectAdapter
             CurrentMajor = 0;
             EventDispatcher.RaiseProjectProgressStart("Building fronts", 0, Shapes.Count);
             EventDispatcherTimer.Start();
- 
-            foreach(MetaShape Shape in Shapes)
+            try
             {
-                GetShape(Shape);
+                foreach(MetaShape Shape in Shapes)
+                {
+                    GetShape(Shape);
+                }
+
+                // One final report after the loop so the UI sees the completed count even if the
+                // timer never fired.
+                EventDispatcherTimer_Elapsed(this, null);
             }
-
-            // One final report after the loop so the UI sees the completed count even if the timer
-            // never fired.
-            EventDispatcherTimer_Elapsed(this, null);
-
-            // Notifying UI
-            EventDispatcherTimer.Stop();
+            finally
+            {
+                // Notifying UI; the reports stop also when building a shape throws.
+                EventDispatcherTimer.Stop();
+                EventDispatcherTimer.Dispose();
+            }
 
             Fronts = null;
             this.Project = null;

@@ -46,16 +46,22 @@ namespace AnyMap.IO.MetaProjectAdapter
             CurrentMajor = 0; MinorMin = 0; MinorMax = 0; MinorValue = 0;
 
             EventDispatcherTimer.Start();
-
-            foreach (MetaShape Shape in Shapes)
+            try
             {
-                BuildKeyPointToShape(Shape);
-                CurrentMajor++;
+                foreach (MetaShape Shape in Shapes)
+                {
+                    BuildKeyPointToShape(Shape);
+                    CurrentMajor++;
 
+                }
+                EventDispatcherTimer_Elapsed(this, null);
             }
-            EventDispatcherTimer_Elapsed(this, null);
-
-            EventDispatcherTimer.Stop();
+            finally
+            {
+                // The reports stop also when a shape throws.
+                EventDispatcherTimer.Stop();
+                EventDispatcherTimer.Dispose();
+            }
         }
 
         private void EventDispatcherTimer_Elapsed(object sender, ElapsedEventArgs e)

@@ -29,9 +29,9 @@ namespace AnyMap.Utils.MathUtils
             pointIndexsToKeep.Add(lastPoint);
 
             // For a closed ring the repeated end points are skipped, since a base line of zero
-            // length would give no perpendicular distance. An all-equal input runs the index below
-            // zero.
-            while (Points[firstPoint].Equals(Points[lastPoint]))
+            // length would give no perpendicular distance. An all-equal input stops at the first
+            // point.
+            while (lastPoint > firstPoint && Points[firstPoint].Equals(Points[lastPoint]))
             {
                 lastPoint--;
             }

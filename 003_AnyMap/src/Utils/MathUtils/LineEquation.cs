@@ -174,7 +174,9 @@ namespace AnyMap.Utils.MathUtils
                 return true;
             }
             // For a non-vertical line the test compares the point with the line's X at the point's
-            // Y. With K=0 this divides by zero.
+            // Y. A horizontal line has no such X; as in IsLeftPoint, only its own points count.
+            if (K == 0)
+                return B == point.LatitudeY;
             if ((point.LatitudeY - B) / K > point.LongitudeX)
                 return false;
             return true;
@@ -204,8 +206,8 @@ namespace AnyMap.Utils.MathUtils
         public static GeoPoint GetCuttingPoint(LineEquation Line1, LineEquation Line2)
         {
             // Equal slopes with different intercepts have no crossing. Equal slopes with equal
-            // intercepts fall through to the formulas below.
-            if (Line1.K == Line2.K && Line1.B != Line2.B)
+            // intercepts fall through to the formulas below. A vertical line's K of 1 is no slope.
+            if (Line1.IsVertical == Line2.IsVertical && Line1.K == Line2.K && Line1.B != Line2.B)
             {
                 return null;//Line1 параллельно Line2
             }
@@ -229,8 +231,8 @@ namespace AnyMap.Utils.MathUtils
         public GeoPoint GetCuttingPoint(LineEquation Line)
         {
             // Unlike the static version, this returns null for any equal slopes, including the
-            // same line.
-            if (K == Line.K)
+            // same line. A vertical line's K of 1 is no slope.
+            if (IsVertical == Line.IsVertical && K == Line.K)
             {
                 return null;//параллельны
             }
@@ -271,10 +273,9 @@ namespace AnyMap.Utils.MathUtils
                 }
                 return false;
             }
-            if (!(Line1.IsVertical && Line2.IsVertical))
+            if (!Line1.IsVertical && !Line2.IsVertical)
             {
-                // Slopes with opposite signs are also treated as equal here.
-                if (Line1.K == Line2.K || Line1.K == -Line2.K)
+                if (Line1.K == Line2.K)
                 {
                     if (Math.Abs(Line1.B - Line2.B) <= Tolerance)//B's
                     {
@@ -301,13 +302,12 @@ namespace AnyMap.Utils.MathUtils
         /// <returns></returns>
         public bool EqualsLines(LineEquation Line, double Tolerance)
         {
-            // Both lines vertical but far apart falls through to the slope check below, where
-            // vertical K=1 can still match.
+            // A vertical line equals only a vertical line, compared by its X in B.
             if (this.IsVertical && Line.IsVertical)
                 if (Math.Abs(this.B - Line.B) <= Tolerance)
                     return true;
-            if (!(this.IsVertical && Line.IsVertical))
-                if(this.K==Line.K|| this.K==-Line.K)
+            if (!this.IsVertical && !Line.IsVertical)
+                if(this.K==Line.K)
                     if (Math.Abs(this.B - Line.B) <= Tolerance)
                         return true;
             return false;
@@ -358,9 +358,8 @@ namespace AnyMap.Utils.MathUtils
         {
             if (IsVertical) return new LineEquation(0, Point.LatitudeY);
             if (K == 0) return new LineEquation(new GeoPoint(Point.LongitudeX, 0), Math.PI / 2);
-            // The intercept makes the perpendicular pass through Point: Y - (-1/K)*X0 = K*X0 + B +
-            // X0/K.
-            return new LineEquation(-1 / K, Point.LongitudeX * (K + 1 / K) + B);
+            // The intercept makes the perpendicular pass through Point: Y0 - (-1/K)*X0 = Y0 + X0/K.
+            return new LineEquation(-1 / K, Point.LatitudeY + Point.LongitudeX / K);
         }
         /// <summary>
         /// Получить прямую, получающуюся при сдвиге текущей на заданное расстояние
