@@ -38,6 +38,9 @@ namespace ObleDor
 			
 			SeparateLastPart(sFileToConvert, new char[] {'\\', '/'}, out sMapSourceFolderBeginning, out sMapSourceFolderEnding);
 			SeparateLastPart(sMapSourceFolderEnding, new char[] {'.'}, out sMapSourceFileNameBeginning, out sMapSourceFileNameEnding);
+			// A name without an extension is the name itself.
+			if (sMapSourceFileNameBeginning == "")
+				sMapSourceFileNameBeginning = sMapSourceFolderEnding;
 			
 			// The sample folder sits beside the map and is named after the map file without its
 			// last extension, e.g. "C:\maps\world.shp" gives "C:\maps\world\".
