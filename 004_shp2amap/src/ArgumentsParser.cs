@@ -8,7 +8,7 @@ namespace shp2amap
 {
     static class ArgumentsParser
     {
-        static string CurrencyDecimalSeparator = CultureInfo.CurrentCulture.NumberFormat.CurrencyDecimalSeparator;
+        static string NumberDecimalSeparator = CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
 
         internal static string GetUsageHelp()
         {
@@ -196,7 +196,7 @@ namespace shp2amap
         /// </summary>
         private static double GetTolerance(string ToleranceString)
         {
-            return Convert.ToDouble(GetStript(ToleranceString).Replace(",", CurrencyDecimalSeparator).Replace(".", CurrencyDecimalSeparator));
+            return Convert.ToDouble(GetStript(ToleranceString).Replace(",", NumberDecimalSeparator).Replace(".", NumberDecimalSeparator));
         }
 
         private static int GetGroupColumn(string GroupColumnString)
@@ -226,8 +226,8 @@ namespace shp2amap
                     char key = Key[i];
                     if (ColumnNAN)
                     {
-                        // Digits only: byte values 48 to 58 exclusive cover '0' through '9'.
-                        if ((byte)key < ';' && (byte)key > '/')
+                        // Digits only: character codes 48 to 58 exclusive cover '0' through '9'.
+                        if (key < ':' && key > '/')
                             ColumnName += key;
                         else
                         {
