@@ -29,7 +29,7 @@ namespace AnyMap.Geographics
             }
             double Area = 0;
             
-            GeoPoint First;
+            GeoPoint Previous;
             GeoPoint Current;
 
             Current = new GeoPoint(base[0].LongitudeX, base[0].LatitudeY);
@@ -37,31 +37,31 @@ namespace AnyMap.Geographics
             // The first pass pairs point 0 with itself, so dx is 0 and nothing is added.
             foreach (GeoPoint Point in this)
             {
-                First   = Current;
+                Previous = Current;
                 Current = new GeoPoint(Point.LongitudeX, Point.LatitudeY);
 
-                double dx = Current.LongitudeX - First.LongitudeX;
+                double dx = Current.LongitudeX - Previous.LongitudeX;
                 if (dx > 0)
                 {
-                    Area +=     Math.Abs(dx * (Current.LatitudeY - First.LatitudeY) / 2) + dx * Math.Min(Current.LatitudeY, First.LatitudeY);
+                    Area +=     Math.Abs(dx * (Current.LatitudeY - Previous.LatitudeY) / 2) + dx * Math.Min(Current.LatitudeY, Previous.LatitudeY);
                 }
                 else
                 {
-                    Area -=     Math.Abs(dx * (Current.LatitudeY - First.LatitudeY) / 2) - dx * Math.Min(Current.LatitudeY, First.LatitudeY);
+                    Area -=     Math.Abs(dx * (Current.LatitudeY - Previous.LatitudeY) / 2) - dx * Math.Min(Current.LatitudeY, Previous.LatitudeY);
                 }
 
 
             }
             
-            GeoPoint Last = new GeoPoint(base[0].LongitudeX, base[0].LatitudeY);
-            double dx1 = Last.LongitudeX - Current.LongitudeX;
+            GeoPoint Start = new GeoPoint(base[0].LongitudeX, base[0].LatitudeY);
+            double dx1 = Start.LongitudeX - Current.LongitudeX;
             if (dx1 > 0)
             {
-                Area += Math.Abs(dx1 * (Last.LatitudeY - Current.LatitudeY) / 2) + dx1 * Math.Min(Last.LatitudeY, Current.LatitudeY);
+                Area += Math.Abs(dx1 * (Start.LatitudeY - Current.LatitudeY) / 2) + dx1 * Math.Min(Start.LatitudeY, Current.LatitudeY);
             }
             else
             {
-                Area -= Math.Abs(dx1 * (Last.LatitudeY - Current.LatitudeY) / 2) - dx1 * Math.Min(Last.LatitudeY, Current.LatitudeY);
+                Area -= Math.Abs(dx1 * (Start.LatitudeY - Current.LatitudeY) / 2) - dx1 * Math.Min(Start.LatitudeY, Current.LatitudeY);
             }
 
             return Math.Abs(Area);

@@ -68,24 +68,22 @@ namespace AnyMap.Geographics
                 Front.Optimize(Tolerance);
             }
 
-            int k;
-            GeoFrontIdCollection ids;
-            int i = 0;
+            int PointCount;
+            int TotalPointCount = 0;
             foreach (GeoPolygon Polygon in PolygonTable.Values)
             {
-                k = 0;
-                ids = Polygon.FrontIds;
-                foreach (GeoFrontId n in ids)
+                PointCount = 0;
+                foreach (GeoFrontId FrontId in Polygon.FrontIds)
                 {
                     // Adjacent fronts share an end point, so each front adds its count minus one.
                     // Fronts of 5 and 3 points give 6 for the polygon.
-                    k += (FrontTable[n.FrontId].ProcessedPoints.Count - 1);
+                    PointCount += (FrontTable[FrontId.FrontId].ProcessedPoints.Count - 1);
                 }
-                Polygon.CurrentPointNum = k;
-                i += k;
+                Polygon.CurrentPointNum = PointCount;
+                TotalPointCount += PointCount;
             }
             // Total point count of the current geometry over all polygons.
-            PolygonTable.CurrentPointNum = i;
+            PolygonTable.CurrentPointNum = TotalPointCount;
         }
 
         #region DataControl

@@ -3,8 +3,7 @@ using System;
 using System.Threading;
 
 using AnyMap.Geographics;
-using
-AnyMap.IO.Import;
+using AnyMap.IO.Import;
 using AnyMap.IO.MetaProjectAdapter;
 using AnyMap.IO.MetaModel;
 

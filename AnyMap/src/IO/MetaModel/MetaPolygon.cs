@@ -95,18 +95,18 @@ namespace AnyMap.IO.MetaModel
             JoinCapes(RightList);
         }
 
-        private void CheckIsNewCape(bool IsTrue, double Param, ref double Var, Collection<int> CapeCollection, int PointNum)
+        private void CheckIsNewCape(bool IsNewExtreme, double Value, ref double Extreme, Collection<int> CapeCollection, int PointNum)
         {
             // A strictly new extreme drops the earlier candidates for that side.
-            if (IsTrue)
+            if (IsNewExtreme)
             {
                 CapeCollection.Clear();
-                Var = Param;
+                Extreme = Value;
                 CapeCollection.Add(PointNum);
                 return;
             }
             // An equal value adds another point at the same extreme.
-            if (Param == Var) { CapeCollection.Add(PointNum); }
+            if (Value == Extreme) { CapeCollection.Add(PointNum); }
         }
 
         private void JoinCapes(Collection<int> CapeCollection)

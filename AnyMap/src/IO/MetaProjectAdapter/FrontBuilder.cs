@@ -145,14 +145,14 @@ namespace AnyMap.IO.MetaProjectAdapter
         /// </summary>
         private void AddFront(GeoPolygon Polygon, Collection<MetaPoint> Points, int PointNum1, int PointNum2)
         {
-            int FActualPointsLen = Points.Count;
+            int PointsCount = Points.Count;
 
             // Point count including both ends. For example, with 10 points, PointNum1=8 and
             // PointNum2=2 the front wraps and holds 10-8+2+1=5 points.
-            FrontSourceId Key = new FrontSourceId(Points[PointNum1], Points[(PointNum1 + 1) % FActualPointsLen],
-                                                  Points[(PointNum2 > 0 ? PointNum2 - 1 : FActualPointsLen - 1)],
+            FrontSourceId Key = new FrontSourceId(Points[PointNum1], Points[(PointNum1 + 1) % PointsCount],
+                                                  Points[(PointNum2 > 0 ? PointNum2 - 1 : PointsCount - 1)],
                                                   Points[PointNum2], 
-                                                  (PointNum2 > PointNum1 ? PointNum2 - PointNum1 + 1 : FActualPointsLen - PointNum1 + PointNum2 + 1));
+                                                  (PointNum2 > PointNum1 ? PointNum2 - PointNum1 + 1 : PointsCount - PointNum1 + PointNum2 + 1));
 
             GeoFront Front;
             if (!Fronts.TryGetValue(Key, out Front))
@@ -204,8 +204,7 @@ namespace AnyMap.IO.MetaProjectAdapter
         }
 
         private GeoBounds GetGeoBounds(MetaBounds MBounds) {
-            GeoBounds Bouds = new GeoBounds(GetGeoPoint(MBounds.Min), GetGeoPoint(MBounds.Max));
-            return Bouds;
+            return new GeoBounds(GetGeoPoint(MBounds.Min), GetGeoPoint(MBounds.Max));
         }
 
     }

@@ -117,7 +117,7 @@ namespace AnyMap.IO.Zipper
 
  
             contents = new byte[BUF_SIZE];
-            int i = 0;
+            int bytesRead = 0;
 
             Adler32 adler = new Adler32();
             Crc32 crc = new Crc32();
@@ -126,14 +126,14 @@ namespace AnyMap.IO.Zipper
 
             do {
 			
-                i = Input.Read(contents, 0, BUF_SIZE);
-                adler.Update(new ArraySegment<byte>(contents, 0, i));
-                crc.Update(new ArraySegment<byte>(contents, 0, i));
+                bytesRead = Input.Read(contents, 0, BUF_SIZE);
+                adler.Update(new ArraySegment<byte>(contents, 0, bytesRead));
+                crc.Update(new ArraySegment<byte>(contents, 0, bytesRead));
 
 
-                compressor.Write(contents, 0, i);
+                compressor.Write(contents, 0, bytesRead);
 
-            } while (i == BUF_SIZE);
+            } while (bytesRead == BUF_SIZE);
 
             compressor.Finish();        
             Input.Position = 0;
@@ -156,7 +156,7 @@ namespace AnyMap.IO.Zipper
             // Recorded before the local header so the central directory can point back to it.
             relativeOffsetOfLocalHeader = (uint)Output.Position; // 42
 		
-            Write(0x04034b50, Output);
+            Write((uint)ZIP_HEADER_SIG.Local, Output);
             // Writting Header information about the file
 
             Write(versionNeeded, Output); // 4
@@ -189,11 +189,11 @@ namespace AnyMap.IO.Zipper
             // 32 + fileName.Length + 8 = Beginning of file data
 
             compressed.Position = 2;
-            byte[] compressedByted = new byte[compressedSize];
-            if (compressed.Read(compressedByted, 0, (int)compressedSize) != (long)compressedSize) {
+            byte[] compressedBytes = new byte[compressedSize];
+            if (compressed.Read(compressedBytes, 0, (int)compressedSize) != compressedSize) {
                 throw new Exception("Something wrong :(");
             }
-            Output.Write(compressedByted, 0, (int)compressedSize);
+            Output.Write(compressedBytes, 0, (int)compressedSize);
         
             // Zip central directory beginning
 
@@ -237,7 +237,7 @@ namespace AnyMap.IO.Zipper
 
             centralDirectorySize = (uint)Output.Position - offsetOfCentralDirectory;
 
-            Write(0x06054b50,Output);           
+            Write((uint)ZIP_HEADER_SIG.CentralStop,Output);           
             Write(diskNumberStart, Output);
             Write(centralDirDiskNumber, Output);
             Write(entriesOnThisDisk, Output);
