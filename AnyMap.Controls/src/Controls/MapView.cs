@@ -55,11 +55,12 @@ namespace AnyMap.Controls
         {
             if (project == null) return;
             // Wheel deltas come in steps of 120 per notch, and forward rotation gives a negative
-            // step. Delta 240 gives t = -2. Delta 60 gives t = 0 through integer division.
-            int t = -e.Delta / 120;
+            // step. Delta 240 gives Multiplier = -2. Delta 60 gives Multiplier = 0 through integer
+            // division.
+            int Multiplier = -e.Delta / 120;
             // Partial notches below 120 truncate to zero and are dropped, not accumulated.
-            if (t == 0) return;
-            project.ZoomInPoint(e.Location, t);
+            if (Multiplier == 0) return;
+            project.ZoomInPoint(e.Location, Multiplier);
             project.DrawRenavigatedProject();
         }
         
@@ -68,7 +69,7 @@ namespace AnyMap.Controls
         #region Состояния
 
         private bool IsPressed;
-        private Point IsPressedAt;
+        private Point PressedAt;
 
         private MapViewState state;
         
@@ -165,11 +166,11 @@ namespace AnyMap.Controls
             if (e.Button != MouseButtons.Left) return;
 
             IsPressed = true;
-            IsPressedAt = e.Location;
+            PressedAt = e.Location;
 
             // Comparing with Keys.Shift means Shift alone; Shift combined with Ctrl or Alt does
             // not count.
-            ReadyToDrag = project.TrySelectLabel(e.Location, ModifierKeys == Keys.Shift);
+            SelectionResult = project.TrySelectLabel(e.Location, ModifierKeys == Keys.Shift);
 
             project.DrawRenavigatedProject();
         }
@@ -184,22 +185,22 @@ namespace AnyMap.Controls
             if (e.Button != MouseButtons.Left)
             {
                 IsPressed = false;
-                ReadyToDrag = PlotProject.SelectionResultState.NoDragNoSelect;
+                SelectionResult = PlotProject.SelectionResultState.NoDragNoSelect;
                 return;
             }
 
             Point MouseMovedAt = e.Location;
             
-            switch (ReadyToDrag)
+            switch (SelectionResult)
             {
                 case PlotProject.SelectionResultState.ReadyToDrag:
                     // The delta is measured from the previous move, not from the press point,
-                    // because IsPressedAt advances after every step. A press at (10,10), then
+                    // because PressedAt advances after every step. A press at (10,10), then
                     // moves to (15,12) and (18,12), drag by (5,2) and then by (3,0).
-                    Size LabelsMovedDelta = new Size(MouseMovedAt.X - IsPressedAt.X, MouseMovedAt.Y - IsPressedAt.Y);
+                    Size LabelsMovedDelta = new Size(MouseMovedAt.X - PressedAt.X, MouseMovedAt.Y - PressedAt.Y);
                     project.DragSelectedPoints(LabelsMovedDelta);
                     project.DrawRenavigatedProject();
-                    IsPressedAt = e.Location;
+                    PressedAt = e.Location;
                     break;
                 case PlotProject.SelectionResultState.ReadyToSelect:
                     // Rendering first repaints the map, which erases the previous rubber band
@@ -208,9 +209,9 @@ namespace AnyMap.Controls
                     // Min and Abs keep the width and height non-negative whatever the drag
                     // direction. A press at (50,40) and a pointer at (20,60) give the rectangle
                     // (20,40,30,20).
-                    Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
-                    using (Graphics RectRed = this.CreateGraphics())
-                        RectRed.DrawRectangle(RectSelectionPen, BlueRect);
+                    Rectangle SelectionRect = new Rectangle(Math.Min(MouseMovedAt.X, PressedAt.X), Math.Min(MouseMovedAt.Y, PressedAt.Y), Math.Abs(MouseMovedAt.X - PressedAt.X), Math.Abs(MouseMovedAt.Y - PressedAt.Y));
+                    using (Graphics ViewGraphics = this.CreateGraphics())
+                        ViewGraphics.DrawRectangle(RectSelectionPen, SelectionRect);
                     break;
             }            
         }
@@ -218,7 +219,7 @@ namespace AnyMap.Controls
         private void MapView_LabelSelection_MouseUp(object sender, MouseEventArgs e)
         {
             if (project == null) return;
-            if (ReadyToDrag == PlotProject.SelectionResultState.ReadyToDrag) return; // если тыкнул для перемещения, зачем еще и выделение (просто сохраняем результат - selection это drag). если был дрэг, то все и так сохранилось
+            if (SelectionResult == PlotProject.SelectionResultState.ReadyToDrag) return; // если тыкнул для перемещения, зачем еще и выделение (просто сохраняем результат - selection это drag). если был дрэг, то все и так сохранилось
             // A press cancelled during a move leaves IsPressed false. Rendering here clears any
             // rubber band still on screen.
             if (!IsPressed)
@@ -230,8 +231,8 @@ namespace AnyMap.Controls
 
             Point MouseMovedAt = e.Location;
             // A release without movement yields a zero-size rectangle at the press point.
-            Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
-            project.TrySelectLabel(BlueRect, ModifierKeys == Keys.Shift);
+            Rectangle SelectionRect = new Rectangle(Math.Min(MouseMovedAt.X, PressedAt.X), Math.Min(MouseMovedAt.Y, PressedAt.Y), Math.Abs(MouseMovedAt.X - PressedAt.X), Math.Abs(MouseMovedAt.Y - PressedAt.Y));
+            project.TrySelectLabel(SelectionRect, ModifierKeys == Keys.Shift);
             project.DrawRenavigatedProject();
         }
 
@@ -243,7 +244,7 @@ namespace AnyMap.Controls
             if (project == null) return;
 
             IsPressed = true;
-            IsPressedAt = e.Location;
+            PressedAt = e.Location;
         }
 
         private void MapView_DragAndZoom_MouseMove(object sender, MouseEventArgs e)
@@ -261,13 +262,13 @@ namespace AnyMap.Controls
             Point MouseMovedAt = e.Location;
             // The offset is incremental, so each call passes only the movement since the last
             // event.
-            Size TheDelta = new Size(MouseMovedAt.X - IsPressedAt.X, MouseMovedAt.Y - IsPressedAt.Y);
-            project.SetDraggingDelta(TheDelta);
+            Size DraggingDelta = new Size(MouseMovedAt.X - PressedAt.X, MouseMovedAt.Y - PressedAt.Y);
+            project.SetDraggingDelta(DraggingDelta);
             
             project.DrawRenavigatedProject();
 
             // Advancing the anchor keeps the next delta relative to this position.
-            IsPressedAt = e.Location;
+            PressedAt = e.Location;
         }
 
         /// <summary>
@@ -286,13 +287,13 @@ namespace AnyMap.Controls
         /// This holds the result of the last label hit-test. It is NoDragNoSelect when no label
         /// press is active.
         /// </summary>
-        private PlotProject.SelectionResultState ReadyToDrag = PlotProject.SelectionResultState.NoDragNoSelect;
+        private PlotProject.SelectionResultState SelectionResult = PlotProject.SelectionResultState.NoDragNoSelect;
 
         private void MapView_RectSelect_MouseDown(object sender, MouseEventArgs e)
         {
             if (project == null) return;
             IsPressed = true;
-            IsPressedAt = e.Location;
+            PressedAt = e.Location;
         }
 
         private void MapView_RectSelect_MouseMove(object sender, MouseEventArgs e)
@@ -310,9 +311,9 @@ namespace AnyMap.Controls
             // the screen.
             project.Render();
             Point MouseMovedAt = e.Location;
-            Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
-            using (Graphics RectRed = this.CreateGraphics())
-                RectRed.DrawRectangle(RectSelectionPen, BlueRect);
+            Rectangle SelectionRect = new Rectangle(Math.Min(MouseMovedAt.X, PressedAt.X), Math.Min(MouseMovedAt.Y, PressedAt.Y), Math.Abs(MouseMovedAt.X - PressedAt.X), Math.Abs(MouseMovedAt.Y - PressedAt.Y));
+            using (Graphics ViewGraphics = this.CreateGraphics())
+                ViewGraphics.DrawRectangle(RectSelectionPen, SelectionRect);
         }
 
         private void MapView_RectSelect_MouseUp(object sender, MouseEventArgs e)
@@ -326,10 +327,10 @@ namespace AnyMap.Controls
             IsPressed = false;
 
             Point MouseMovedAt = e.Location;
-            Rectangle BlueRect = new Rectangle(Math.Min(MouseMovedAt.X, IsPressedAt.X), Math.Min(MouseMovedAt.Y, IsPressedAt.Y), Math.Abs(MouseMovedAt.X - IsPressedAt.X), Math.Abs(MouseMovedAt.Y - IsPressedAt.Y));
+            Rectangle SelectionRect = new Rectangle(Math.Min(MouseMovedAt.X, PressedAt.X), Math.Min(MouseMovedAt.Y, PressedAt.Y), Math.Abs(MouseMovedAt.X - PressedAt.X), Math.Abs(MouseMovedAt.Y - PressedAt.Y));
             // A release without dragging gives a zero-size rectangle. ZoomInRect then skips the
             // zoom and only redraws.
-            ZoomInRect(BlueRect);
+            ZoomInRect(SelectionRect);
 
 
         }
@@ -425,9 +426,9 @@ namespace AnyMap.Controls
                 Long = 0; Lat = 0;
                 return;
             }
-            GeoPoint t = project.RollbackTransform(Point);
-            Long = t.LongitudeX;
-            Lat = t.LatitudeY;
+            GeoPoint Result = project.RollbackTransform(Point);
+            Long = Result.LongitudeX;
+            Lat = Result.LatitudeY;
         }
         
         #endregion

@@ -54,8 +54,8 @@ namespace AnyMap.Drawing {
 
 		public override bool Equals(object obj) {
 			if (obj is NavigationTransformation) {
-				NavigationTransformation Point = obj as NavigationTransformation;
-				return (this.SX == Point.SX && this.SY == Point.SY && this.DX == Point.DX && this.DY == Point.DY);
+				NavigationTransformation Transformation = obj as NavigationTransformation;
+				return (this.SX == Transformation.SX && this.SY == Transformation.SY && this.DX == Transformation.DX && this.DY == Transformation.DY);
 			}
 			return false;
 		}

@@ -107,10 +107,10 @@ namespace AnyMap.Drawing {
 		/// corners are crossed to keep Min below Max.
 		/// </summary>
 		public void ZoomInRect(Rectangle value) {
-			GeoPoint pointForNormalize1 = NavTransform.RollbackPointTransform(value.Location);
-			GeoPoint pointForNormalize2 = NavTransform.RollbackPointTransform(new PointF(value.Right, value.Bottom));
+			GeoPoint topLeft = NavTransform.RollbackPointTransform(value.Location);
+			GeoPoint bottomRight = NavTransform.RollbackPointTransform(new PointF(value.Right, value.Bottom));
 
-			GeoBounds newBounds = new GeoBounds(new GeoPoint(pointForNormalize1.LongitudeX, pointForNormalize2.LatitudeY), new GeoPoint(pointForNormalize2.LongitudeX, pointForNormalize1.LatitudeY));
+			GeoBounds newBounds = new GeoBounds(new GeoPoint(topLeft.LongitudeX, bottomRight.LatitudeY), new GeoPoint(bottomRight.LongitudeX, topLeft.LatitudeY));
 			SetClientGeoBounds(newBounds);
 		}
 
@@ -126,7 +126,7 @@ namespace AnyMap.Drawing {
 			double width = temporarySize.Width;
 			double height = temporarySize.Height;
 			double zooming = 1 - Math.Pow(1.1, Multiplier);
-			GeoPoint tempGeoPoint = NavTransform.RollbackPointTransform(ZoomingCenter);
+			GeoPoint geoZoomingCenter = NavTransform.RollbackPointTransform(ZoomingCenter);
 			
 			double dx = width * zooming / 2.0;
 			double dy = height * zooming / 2.0;
@@ -139,7 +139,7 @@ namespace AnyMap.Drawing {
 
 			// Measures where the old cursor point lands under the new transform; the pixel
 			// difference is applied as a drag.
-			PointF zoomingCenterWithMeasuredShifts = ApplyNavigationTransformation(tempGeoPoint);
+			PointF zoomingCenterWithMeasuredShifts = ApplyNavigationTransformation(geoZoomingCenter);
 			Size realDelta = new Size(ZoomingCenter.X - (int)zoomingCenterWithMeasuredShifts.X,ZoomingCenter.Y - (int)zoomingCenterWithMeasuredShifts.Y);
 			
 			SetDraggingDelta(realDelta);
@@ -371,27 +371,27 @@ namespace AnyMap.Drawing {
 		/// converted to pixels with SX.
 		/// </summary>
 		private void CountGridIncrement() {
-			GeoPoint _min = NormalizedClientGeoBounds.Min;
-			GeoPoint _max = NormalizedClientGeoBounds.Max;
-			double min = _min.LongitudeX;
-			double max = _max.LongitudeX;
-			double h = 1000;
+			GeoPoint minPoint = NormalizedClientGeoBounds.Min;
+			GeoPoint maxPoint = NormalizedClientGeoBounds.Max;
+			double min = minPoint.LongitudeX;
+			double max = maxPoint.LongitudeX;
+			double xStep = 1000;
 				
-			double num = (Math.Ceiling(min / h) + 4.0) * h;
-			while (num > max && h > 0.001) {
-				h = h / 2;
-				num = (Math.Ceiling(min / h) + 4.0) * h;
+			double lastLine = (Math.Ceiling(min / xStep) + 4.0) * xStep;
+			while (lastLine > max && xStep > 0.001) {
+				xStep = xStep / 2;
+				lastLine = (Math.Ceiling(min / xStep) + 4.0) * xStep;
 			}
-			min = _min.LatitudeY;
-			max = _max.LatitudeY;
-			double w = 1000;
+			min = minPoint.LatitudeY;
+			max = maxPoint.LatitudeY;
+			double yStep = 1000;
 
-			num = (Math.Ceiling(min / w) + 4.0) * w;
-			while (num > max && w > 0.001) {
-				w = w / 2;
-				num = (Math.Ceiling(min / w) + 4.0) * w;
+			lastLine = (Math.Ceiling(min / yStep) + 4.0) * yStep;
+			while (lastLine > max && yStep > 0.001) {
+				yStep = yStep / 2;
+				lastLine = (Math.Ceiling(min / yStep) + 4.0) * yStep;
 			}
-			GridIncrement = (float)(Math.Min(h,w) * NavTransform.SX);
+			GridIncrement = (float)(Math.Min(xStep,yStep) * NavTransform.SX);
 																									
 		}
 
@@ -507,16 +507,16 @@ namespace AnyMap.Drawing {
 				NewPoint.X < ClientRectangle.Right &&
 				NewPoint.Y >= ClientRectangle.Top &&
 				NewPoint.Y < ClientRectangle.Bottom) {
-				LabelInfo e = null;
+				LabelInfo SelectedLabel = null;
 
 				if (DrawGroupLabelCrosses) {
 					foreach (LabelInfo labelInfo in SelectedLabels) {
 						if (labelInfo.Group == Group) {
-							e = labelInfo;
+							SelectedLabel = labelInfo;
 							break;
 						}
 					}
-					if (e == null) {
+					if (SelectedLabel == null) {
 						DrawLabelCross(NewPoint);
 
 						RectangleF CrossRect = new RectangleF();
@@ -528,16 +528,16 @@ namespace AnyMap.Drawing {
 				}
 
 				if (DrawGroupLabels) {
-					e = null;
+					SelectedLabel = null;
 					if (DrawGroupLabelCrosses == false) {
 						foreach (LabelInfo labelInfo in SelectedLabels) {
 							if (labelInfo.Group == Group) {
-								e = labelInfo;
+								SelectedLabel = labelInfo;
 								break;
 							}
 						}
 					}
-					if (DrawGroupLabelCrosses || e == null) {
+					if (DrawGroupLabelCrosses || SelectedLabel == null) {
 						string GroupName = Group.Name;
 						SizeF TextSize = MainGraphics.MeasureString(GroupName, LabelFont);
 						SizeF x_shift = new SizeF(TextSize.Width, 0);
@@ -555,10 +555,10 @@ namespace AnyMap.Drawing {
 							labelShifts.Add(LabelFromCrossXShift - LabelFromCrossYShift - y_shift);
 							labelShifts.Add(LabelFromCrossXShift + LabelFromCrossYShift);
 							labelShifts.Add(LabelFromCrossYShift - LabelFromCrossXShift - x_shift);
-							labelShifts.Add(new SizeF(0, 0) - LabelFromCrossXShift - LabelFromCrossYShift - y_shift - x_shift);
+							labelShifts.Add(SizeF.Empty - LabelFromCrossXShift - LabelFromCrossYShift - y_shift - x_shift);
 						} else {
-							SizeF LabelNameDY = new SizeF(TextSize.Width / 2, TextSize.Height / 2);
-							labelShifts.Add(new SizeF(0, 0) - LabelNameDY);
+							SizeF HalfTextSize = new SizeF(TextSize.Width / 2, TextSize.Height / 2);
+							labelShifts.Add(SizeF.Empty - HalfTextSize);
 						}									
 						foreach (SizeF shift in labelShifts) {
 							LabelRect.Location = NewPoint + shift;
@@ -749,8 +749,7 @@ namespace AnyMap.Drawing {
 		}
 
 		private GeoPointCollection GetPointCollection(GeoPolygon GeoPolygon) {
-			GeoPointCollection Points = PolygonUtils.GetPointCollection(GeoPolygon, project.FrontTable);
-			return Points;
+			return PolygonUtils.GetPointCollection(GeoPolygon, project.FrontTable);
 		}
 
 		private PointF[] ApplyAllTransformations(GeoPointCollection Points, GeoTransformation Transformation) {
@@ -826,14 +825,12 @@ namespace AnyMap.Drawing {
 		private void RefreshNavigationTransformation() {
 			if (project == null) return;
 			GeoPoint min = NormalizedClientGeoBounds.Min;
-			GeoPoint max = NormalizedClientGeoBounds.Max;
 			GeoSize size = NormalizedClientGeoBounds.Size;
-			GeoPoint point1 = new GeoPoint(min.LongitudeX, min.LatitudeY);			
 			double kx = ClientRectangle.Width / size.Width;
 			double ky = ClientRectangle.Height / size.Height;
 			
-			double dx = point1.LongitudeX;
-			double dy = point1.LatitudeY + size.Height;
+			double dx = min.LongitudeX;
+			double dy = min.LatitudeY + size.Height;
 			ky = -ky;
 			NavTransform = new NavigationTransformation(kx,ky,dx*kx,dy*ky);
 		}
