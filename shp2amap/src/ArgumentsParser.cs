@@ -76,7 +76,7 @@ namespace shp2amap
                                             Key = Value;
                                             Value = "";
                                         }
-                                        Result.Add(GetStript(Key), GetStript(Value));
+                                        Result.Add(GetStripped(Key), GetStripped(Value));
                                         Key = "";
                                         Value = "";
                                         IsValueStarted = false;
@@ -91,7 +91,7 @@ namespace shp2amap
                 Key = Value;
                 Value = "";
             }
-            Result.Add(GetStript(Key), GetStript(Value));
+            Result.Add(GetStripped(Key), GetStripped(Value));
 
             return Result;
         }
@@ -127,14 +127,14 @@ namespace shp2amap
                     case "shp":
                     case "input":
                     case "i":
-                        Parameters.InputShpFilePath = GetStript(Hash[key]);
+                        Parameters.InputShpFilePath = GetStripped(Hash[key]);
                         break;
 
                     case "amap":
                     case "output":
                     case "out":
                     case "o":
-                        Parameters.OutputAmapFilePath = GetStript(Hash[key]);
+                        Parameters.OutputAmapFilePath = GetStripped(Hash[key]);
                         break;
 
                     case "tolerance":
@@ -178,16 +178,16 @@ namespace shp2amap
         /// Trims the text, then strips one pair of enclosing double quotes and then one pair of
         /// single quotes. "\"'x'\"" becomes "x".
         /// </summary>
-        private static string GetStript(string String)
+        private static string GetStripped(string Text)
         {
-            String = String.Trim();
-            if (String.Length < 2)
-                return String;
-            if (String[0] == '"' && String[String.Length - 1] == '"')
-                String = String.Substring(1, String.Length - 2);
-            if (String.Length >= 2 && String[0] == '\'' && String[String.Length - 1] == '\'')
-                String = String.Substring(1, String.Length - 2);
-            return String;
+            Text = Text.Trim();
+            if (Text.Length < 2)
+                return Text;
+            if (Text[0] == '"' && Text[Text.Length - 1] == '"')
+                Text = Text.Substring(1, Text.Length - 2);
+            if (Text.Length >= 2 && Text[0] == '\'' && Text[Text.Length - 1] == '\'')
+                Text = Text.Substring(1, Text.Length - 2);
+            return Text;
         }
 
         /// <summary>
@@ -196,12 +196,12 @@ namespace shp2amap
         /// </summary>
         private static double GetTolerance(string ToleranceString)
         {
-            return Convert.ToDouble(GetStript(ToleranceString).Replace(",", NumberDecimalSeparator).Replace(".", NumberDecimalSeparator));
+            return Convert.ToDouble(GetStripped(ToleranceString).Replace(",", NumberDecimalSeparator).Replace(".", NumberDecimalSeparator));
         }
 
         private static int GetGroupColumn(string GroupColumnString)
         {
-            return Convert.ToInt32(GetStript(GroupColumnString));
+            return Convert.ToInt32(GetStripped(GroupColumnString));
         }
 
         /// <summary>
@@ -212,32 +212,32 @@ namespace shp2amap
         private static Collection<DataColumnParameter> GetDataColumns(string ColumnsString)
         {
             Collection<DataColumnParameter> Result = new Collection<DataColumnParameter>();
-            foreach (string Key in ColumnsString.Split(','))
+            foreach (string Item in ColumnsString.Split(','))
             {
-                int Length = Key.Length;
-                bool ColumnNAN = true;
+                int Length = Item.Length;
+                bool IsReadingColumnId = true;
                 bool isStringStarted = false;
-                string ColumnName = "";
+                string ColumnDigits = "";
                 int Column = 0;
                 string AliasName = null;
                 bool isKey = false;
                 for (int i = 0; i < Length; i++)
                 {
-                    char key = Key[i];
-                    if (ColumnNAN)
+                    char Symbol = Item[i];
+                    if (IsReadingColumnId)
                     {
-                        // Digits only: character codes 48 to 58 exclusive cover '0' through '9'.
-                        if (key < ':' && key > '/')
-                            ColumnName += key;
+                        // Digits only, '0' through '9'.
+                        if (Symbol >= '0' && Symbol <= '9')
+                            ColumnDigits += Symbol;
                         else
                         {
-                            ColumnNAN = false;
+                            IsReadingColumnId = false;
                             try
                             {
                                 // The first non-digit ends the number. If no digits came first,
                                 // ToInt32 of "" throws, and the item is kept as column 0 with no
                                 // alias or key.
-                                Column = Convert.ToInt32(ColumnName);
+                                Column = Convert.ToInt32(ColumnDigits);
                             }
                             catch
                             {
@@ -247,28 +247,28 @@ namespace shp2amap
                     }
                     if (isStringStarted)
                     {
-                        if (key == ']')
+                        if (Symbol == ']')
                         {
                             isStringStarted = false;
                             // Characters after ']' are ignored.
                             break;
                         }
-                        AliasName += key;
+                        AliasName += Symbol;
                     }
                     else
-                        if (key == '+')
+                        if (Symbol == '+')
                             isKey = true;
                         else
-                            if (key == '[')
+                            if (Symbol == '[')
                             {
                                 AliasName = "";
-                                ColumnNAN = false;
+                                IsReadingColumnId = false;
                                 isStringStarted = true;
                             }
                 }
                 // An item made only of digits never reaches a non-digit, so it is parsed here.
-                if (ColumnNAN)
-                    int.TryParse(ColumnName, out Column);
+                if (IsReadingColumnId)
+                    int.TryParse(ColumnDigits, out Column);
                 Result.Add(new DataColumnParameter(Column, AliasName, isKey));
             }
             return Result;

@@ -26,10 +26,10 @@ namespace shp2amap
             EventDispatcher Dispatcher = new EventDispatcher();
             Importer.StartParsing(Dispatcher);
 
-            MetaProject MetaProject1 = Importer.GetMetaProject();
+            MetaProject MProject = Importer.GetMetaProject();
 
             MetaProjectToProject Adapter = new MetaProjectToProject();
-            GeoProject Project = Adapter.GetProjectFromMetaProject(MetaProject1, Dispatcher);
+            GeoProject Project = Adapter.GetProjectFromMetaProject(MProject, Dispatcher);
             // OptimizationTolerance defaults to 0 when no "tolerance" option is given.
             Project.Optimize(Parameters.OptimizationTolerance);
 
@@ -42,8 +42,7 @@ namespace shp2amap
                 DataFormat.IncludeAllData();
             else
             {
-                Collection<DataColumnParameter> DataColumns = Parameters.DataColumns;
-                foreach (DataColumnParameter DataColumn in DataColumns)
+                foreach (DataColumnParameter DataColumn in Parameters.DataColumns)
                     if (DataColumn.AliasName == null)
                         DataFormat.IncludeColumn(DataColumn.ColumnId, DataColumn.IsKey);
                     else
