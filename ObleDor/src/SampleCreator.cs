@@ -28,6 +28,7 @@ namespace ObleDor
 			       sMapSourceFolderEnding,
 			       sMapSourceFileNameBeginning,
 			       sMapSourceFileNameEnding,
+			       sTemplateFile,
 			       sFileToConvert;
 			int i;
 			string sConfig;
@@ -54,27 +55,27 @@ namespace ObleDor
 			// copied in place; existing copies are overwritten.
 			for (i = 0; i < FILES_TO_COPY.Length; i++)
 			{
-				sMapSourceFileNameEnding = sSampleFolderBeginning + FILES_TO_COPY[i];
+				sTemplateFile = sSampleFolderBeginning + FILES_TO_COPY[i];
 				
-				if (File.Exists(sMapSourceFileNameEnding))
+				if (File.Exists(sTemplateFile))
 				{
 					File.Copy(sSampleFolderBeginning + FILES_TO_COPY[i], sSampleFolder + FILES_TO_COPY[i], true);
 				}
 				else
 				{
-					throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+					throw new Exception("Cannot find required file \"" + sTemplateFile + "\"");
 				}
 			}
 			
-			sMapSourceFileNameEnding = sSampleFolderBeginning + CONFIG_FILE;
+			sTemplateFile = sSampleFolderBeginning + CONFIG_FILE;
 			
-			if (File.Exists(sMapSourceFileNameEnding))
+			if (File.Exists(sTemplateFile))
 			{
-				sConfig = File.ReadAllText(sMapSourceFileNameEnding);
+				sConfig = File.ReadAllText(sTemplateFile);
 			}
 			else
 			{
-				throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+				throw new Exception("Cannot find required file \"" + sTemplateFile + "\"");
 			}
 			
 			// The map path is written relative to the sample folder, which is one level below the
@@ -85,29 +86,29 @@ namespace ObleDor
 			sConfig = sConfig.Replace("#$POINTS$#", Info.Points);
 			sConfig = sConfig.Replace("#$TOOLTIP_FORMAT$#", Info.ToolTipFormat);
 			
-			sMapSourceFileNameEnding = sSampleFolderBeginning + CONFIG_FILE;
+			sTemplateFile = sSampleFolderBeginning + CONFIG_FILE;
 			
-			if (File.Exists(sMapSourceFileNameEnding))
+			if (File.Exists(sTemplateFile))
 			{
 				File.WriteAllText(sSampleFolder + CONFIG_FILE, sConfig);
 			}
 			else
 			{
-				throw new Exception("Cannot find required file \"" + sMapSourceFileNameEnding + "\"");
+				throw new Exception("Cannot find required file \"" + sTemplateFile + "\"");
 			}
 		}
 		
 		/// <summary>
 		/// Separates last part from rest of string.
 		/// </summary>
-		private static void SeparateLastPart(string String, char[] Separator, out string Beginning, out string Ending)
+		private static void SeparateLastPart(string Text, char[] Separator, out string Beginning, out string Ending)
 		{
 			// Several separator characters count alike, so both '\' and '/' paths work.
-			string[] sParts = String.Split(Separator);
+			string[] sParts = Text.Split(Separator);
 			
 			if (sParts.Length == 1)
 			{
-				Ending = String;
+				Ending = Text;
 				Beginning = "";
 				return;
 			}
@@ -116,7 +117,7 @@ namespace ObleDor
 			// The extra 1 drops the separator itself; e.g. "a\b\c.txt" split on '\' gives "a\b"
 			// and "c.txt". With no separator the whole string is the ending and the beginning is
 			// empty.
-			Beginning = String.Substring(0, String.Length - Ending.Length - 1);
+			Beginning = Text.Substring(0, Text.Length - Ending.Length - 1);
 		}
 	}
 }
