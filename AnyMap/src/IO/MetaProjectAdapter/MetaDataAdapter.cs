@@ -16,7 +16,7 @@ namespace AnyMap.IO.MetaProjectAdapter
         /// Sets the project's Data (each shape's values as strings, by shape ID) and DataFormat
         /// (column ID to name).
         /// </summary>
-        public static void ConverData(GeoProject Project, MetaProject MProject)
+        public static void ConvertData(GeoProject Project, MetaProject MProject)
         {
             Project.Data = new ShapeDataTable();
             foreach (MetaShape Shape in MProject.Shapes.Values)

@@ -36,7 +36,7 @@ namespace AnyMap.IO.MetaProjectAdapter
             FB.BuildFronts(Project, MProject, EventDispatcher);
 
             // Attribute data must be in the project before grouping reads column 0.
-            MetaDataAdapter.ConverData(Project, MProject);
+            MetaDataAdapter.ConvertData(Project, MProject);
 
             // Groups use column 0, and label points are computed from the polygon areas.
             GroupController.Grouping(Project, 0);
