@@ -1,6 +1,5 @@
 using System;
 using AnyMap.IO.Export;
-using System.Collections.ObjectModel;
 using System.IO;
 using System.Data;
 using AnyMap.Data;
